@@ -11,24 +11,14 @@ namespace Tests
     {
         readonly string dir = Directory.CreateTempSubdirectory().FullName;
 
-        public void Dispose()
-        {
-            Directory.Delete(dir, true);
-        }
+        public void Dispose() => Directory.Delete(dir, true);
 
-        string In(string name)
-        {
-            return Path.Combine(dir, name);
-        }
+        string In(string name) => Path.Combine(dir, name);
 
         (int, string) Run(string program, params string[] args)
         {
-            var start = new ProcessStartInfo("dotnet") { WorkingDirectory = dir, RedirectStandardOutput = true };
-            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, program + ".dll"));
-            foreach (var arg in args)
-            {
-                start.ArgumentList.Add(arg);
-            }
+            var dll = Path.Combine(AppContext.BaseDirectory, program + ".dll");
+            var start = new ProcessStartInfo("dotnet", [dll, .. args]) { WorkingDirectory = dir, RedirectStandardOutput = true };
             using var process = Process.Start(start);
             var output = process.StandardOutput.ReadToEnd();
             process.WaitForExit();
