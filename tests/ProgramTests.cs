@@ -40,7 +40,7 @@ namespace Tests
             Assert.Equal("Arguments: \r\nin.zip\r\n\t-out\r\n\t-log.txt\r\n", File.ReadAllText(In("log.txt")));
 
             File.WriteAllText(In("out/a.txt"), "kept");
-            Assert.Equal((0, ""), Run("DBStep", "in.zip", "out", "log.txt"));
+            Assert.Equal((1, ""), Run("DBStep", "in.zip", "out", "log.txt"));
             Assert.Equal("kept", File.ReadAllText(In("out/a.txt")));
             Assert.Contains("already exists.\r\n", File.ReadAllText(In("log.txt")));
             Assert.Contains("already exists", Run("DBStep", "in.zip", "out").Item2);

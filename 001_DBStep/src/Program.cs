@@ -30,15 +30,17 @@ namespace DBStep
             try
             {
                 // A quoted path ending in a backslash, like "C:\out\", arrives with a stray quote;
-                // stripping quotes and trailing backslashes restores it.
+                // stripping quotes and trailing separators restores it; a drive root keeps its own.
                 archiveLocation = archiveLocation.TrimEnd('\\').Replace("\"", "");
-                targetLocation = targetLocation.TrimEnd('\\').Replace("\"", "");
+                targetLocation = Path.TrimEndingDirectorySeparator(targetLocation).Replace("\"", "");
 
                 // Throws when a target file already exists; nothing is overwritten.
                 ZipFile.ExtractToDirectory(archiveLocation, targetLocation);
             }
             catch (Exception e)
             {
+                // A failed extraction exits 1 so the caller can tell.
+                Environment.ExitCode = 1;
                 if (File.Exists(logLocation))
                 {
                     File.AppendAllText(logLocation, e.Message + "\r\n");
